@@ -286,15 +286,6 @@ namespace NGPluginManager
                     oPreviousGroup.Name = childElement.SelectSingleNode(name).InnerText;
                     oPreviousGroup.UIType = childElement.SelectSingleNode("child::style/attribute::ui-type").InnerText;
 
-                    /*We need scantone Group name in order to avoid appending parameter Id
-                     * Everytime to characters string in scantone group since 
-                     * the devices have attribute Id in scantone string
-                     */
-                    if (oPreviousGroup.UIType == "SCAN-TONE")
-                    {
-                        ScanToneGroupName = oPreviousGroup.Title;
-                    }
-                    
                     oPreviousGroup.Path = absolutePath;
 
                     oPreviousGroup.TitleTextID = Int32.TryParse(childElement.SelectSingleNode(title_text_id).InnerText, out j) ? j : 0;
@@ -320,6 +311,15 @@ namespace NGPluginManager
                     }
 
                     oPreviousGroup.Title = title_value_msg; 
+
+                    /*We need scantone Group name in order to avoid appending parameter Id
+                     * Everytime to characters string in scantone group since 
+                     * the devices have attribute Id in scantone string
+                     */
+                    if (oPreviousGroup.UIType == "SCAN-TONE")
+                    {
+                        ScanToneGroupName = oPreviousGroup.Title;
+                    }
                     
                     title_key = "K_" + oPreviousGroup.DescriptionTextID;
                     try
