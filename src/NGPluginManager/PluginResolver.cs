@@ -601,15 +601,14 @@ namespace NGPluginManager
             var version = new ScannerPlugInVersion();
             version.FilePaths = new Dictionary<GlobalEnumerations.ScannerPluginFileTypes, string>();
 
-            bool foundElement;
+            xr.MoveToContent();
+            bool foundElement = xr.Read();
             do
             {
-                foundElement = xr.Read();
-
                 if (xr.NodeType == XmlNodeType.Element && !xr.IsEmptyElement)
                 {
                     string elementName = xr.Name.ToLower();
-                    string elementValue = xr.ReadElementString();
+                    string elementValue = elementName == models ? string.Empty : xr.ReadElementString();
                     switch (elementName)
                     {
                         case build:
@@ -669,15 +668,20 @@ namespace NGPluginManager
                             break;
                         case models:
                             var reader = xr.ReadSubtree();
-                            bool reg;
+                            bool reg = reader.Read();
                             do
                             {
-                                reg = reader.Read();
                                 if (reader.NodeType == XmlNodeType.Element && "model".Equals(reader.Name))
                                     version.Models.Add(reader.ReadElementString());
+                                else
+                                    reg = reader.Read();
                             } while (reg);
                             break;
                     }
+                }
+                else
+                {
+                    foundElement = xr.Read();
                 }
             } while (foundElement);
 
