@@ -63,13 +63,13 @@ namespace NGPluginManager
                 Dictionary<GlobalEnumerations.ScannerPluginFileTypes, string> filePaths = pluginversion.FilePaths;
 
                 string scannerDefFilePath = filePaths[GlobalEnumerations.ScannerPluginFileTypes.SCANNERDEF];
-                FileInfo defFilePath = new FileInfo(scannerDefFilePath);
-                if (!defFilePath.Exists)
+                FileInfo oScannerDefFile = new FileInfo(scannerDefFilePath);
+                if (!oScannerDefFile.Exists)
                 {
                     ValidityFailed();
                 }
 
-                scannerDefFileValidity = new ScannerDefPluginFile(defFilePath);
+                scannerDefFileValidity = new ScannerDefPluginFile(oScannerDefFile);
                 if (!scannerDefFileValidity.IsValid)
                 {
                     ValidityFailed();
@@ -81,7 +81,7 @@ namespace NGPluginManager
                     ValidityFailed();
                 }
 
-                Plugin plugin = new Plugin(defFilePath.Directory.FullName);
+                Plugin plugin = new Plugin(oScannerDefFile.Directory.FullName);
                 if (!plugin.IsValid || !plugin.IsHavingPluginFile)
                 {
                     ValidityFailed();
@@ -158,7 +158,7 @@ namespace NGPluginManager
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(defFilePath.FullName);
+                xmlDoc.Load(oScannerDefFile.FullName);
 
                 RawParameters.Clear();
                 RawParameterDictionary.Clear();
@@ -200,9 +200,9 @@ namespace NGPluginManager
 
         public void FillCapabilities(ScannerPlugInVersion pluginversion)
         {
-            string scannerDeffilePath = pluginversion.FilePaths[GlobalEnumerations.ScannerPluginFileTypes.SCANNERDEF];
+            string scannerDefFilePath = pluginversion.FilePaths[GlobalEnumerations.ScannerPluginFileTypes.SCANNERDEF];
 
-            FileInfo oScannerDefFile = new FileInfo(scannerDeffilePath);
+            FileInfo oScannerDefFile = new FileInfo(scannerDefFilePath);
             if (!oScannerDefFile.Exists)
             {
                 ValidityFailed();
@@ -215,7 +215,7 @@ namespace NGPluginManager
             }
             
             CapabilityList capabilityList = new CapabilityList();
-            pluginversion.Capabilities = capabilityList.ReadScandef(scannerDeffilePath);
+            pluginversion.Capabilities = capabilityList.ReadScandef(scannerDefFilePath);
         }
 
         string ScanToneGroupName = "";
@@ -281,18 +281,18 @@ namespace NGPluginManager
                 if (childElement.Name == "group")
                 {
                     int j = 0;
-                    ParameterGroup oPreviousGroup = new ParameterGroup();
-                    oPreviousGroup.ID = childElement.SelectSingleNode(id).InnerText;
-                    oPreviousGroup.Name = childElement.SelectSingleNode(name).InnerText;
-                    oPreviousGroup.UIType = childElement.SelectSingleNode("child::style/attribute::ui-type").InnerText;
+                    ParameterGroup oGroup = new ParameterGroup();
+                    oGroup.ID = childElement.SelectSingleNode(id).InnerText;
+                    oGroup.Name = childElement.SelectSingleNode(name).InnerText;
+                    oGroup.UIType = childElement.SelectSingleNode("child::style/attribute::ui-type").InnerText;
 
-                    oPreviousGroup.Path = absolutePath;
+                    oGroup.Path = absolutePath;
 
-                    oPreviousGroup.TitleTextID = Int32.TryParse(childElement.SelectSingleNode(title_text_id).InnerText, out j) ? j : 0;
-                    oPreviousGroup.DescriptionTextID = Int32.TryParse(childElement.SelectSingleNode(desc_text_id).InnerText, out j) ? j : 0;
+                    oGroup.TitleTextID = Int32.TryParse(childElement.SelectSingleNode(title_text_id).InnerText, out j) ? j : 0;
+                    oGroup.DescriptionTextID = Int32.TryParse(childElement.SelectSingleNode(desc_text_id).InnerText, out j) ? j : 0;
                     var title_value_msg = "";
                     var title_key = "";
-                    title_key = "K_" + oPreviousGroup.TitleTextID;
+                    title_key = "K_" + oGroup.TitleTextID;
                     try
                     {
                         title_value_msg = Properties.PluginRes.ResourceManager.GetString(title_key);
@@ -310,18 +310,18 @@ namespace NGPluginManager
                         title_value_msg = childElement.SelectSingleNode(XPathConstants.title).InnerText;
                     }
 
-                    oPreviousGroup.Title = title_value_msg; 
+                    oGroup.Title = title_value_msg; 
 
                     /*We need scantone Group name in order to avoid appending parameter Id
                      * Everytime to characters string in scantone group since 
                      * the devices have attribute Id in scantone string
                      */
-                    if (oPreviousGroup.UIType == "SCAN-TONE")
+                    if (oGroup.UIType == "SCAN-TONE")
                     {
-                        ScanToneGroupName = oPreviousGroup.Title;
+                        ScanToneGroupName = oGroup.Title;
                     }
                     
-                    title_key = "K_" + oPreviousGroup.DescriptionTextID;
+                    title_key = "K_" + oGroup.DescriptionTextID;
                     try
                     {
                         title_value_msg = Properties.PluginRes.ResourceManager.GetString(title_key);
@@ -339,21 +339,21 @@ namespace NGPluginManager
                         title_value_msg = childElement.SelectSingleNode(desc).InnerText;
                     }
 
-                    oPreviousGroup.Description = title_value_msg;
+                    oGroup.Description = title_value_msg;
 
 
                     foreach (XmlNode node in childElement.SelectNodes(style_dict))
                     {
-                        oPreviousGroup.StyleDict.Add(node.Name, node.InnerText);
+                        oGroup.StyleDict.Add(node.Name, node.InnerText);
                     }
 
                     var item = new ParameterItem();
-                    item.Item = oPreviousGroup;
+                    item.Item = oGroup;
                     item.ItemType = GlobalEnumerations.NGItemTypes.GROUP;
                     cLevelParameters.Add(item);
 
                     XmlNodeList parameterList = child.SelectNodes("child::*[self::group or self::parameter]");
-                    oPreviousGroup.Items = CreateObjectTree(parameterList, oPreviousGroup.UIType.ToLower() == "category" ? oPreviousGroup.Name : category, oPreviousGroup.UIType.ToLower() == "category" ? oPreviousGroup.Title : title, absolutePath + (parameterList.Count > 0 && oPreviousGroup.UIType.ToLower() != "category" ? @"\\" + oPreviousGroup.Title : ""));
+                    oGroup.Items = CreateObjectTree(parameterList, oGroup.UIType.ToLower() == "category" ? oGroup.Name : category, oGroup.UIType.ToLower() == "category" ? oGroup.Title : title, absolutePath + (parameterList.Count > 0 && oGroup.UIType.ToLower() != "category" ? @"\\" + oGroup.Title : ""));
                 }
                 else if (childElement.Name == "parameter")
                 {
@@ -568,28 +568,28 @@ namespace NGPluginManager
 
         internal ScannerPlugInVersion GetScannerPluginVersion(string xmlpath, string model, string firmware)
         {
-            XElement plugin;
+            XElement pluginList;
             using (var fileReader = XmlReader.Create(xmlpath, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null, IgnoreWhitespace = true }))
             {
-                plugin = XElement.Load(fileReader);
+                pluginList = XElement.Load(fileReader);
             }
-            var nodes = plugin.Descendants("plugin").Where(c => c.Element(PluginResolver.firmware).Value.Equals(firmware) && c.Element(models).Elements("model").Any(d => d.Value.Equals(model))).First();
+            var pluginElement = pluginList.Descendants("plugin").Where(c => c.Element(PluginResolver.firmware).Value.Equals(firmware) && c.Element(models).Elements("model").Any(d => d.Value.Equals(model))).First();
 
-            var xmlreader = nodes.CreateReader();
+            var xmlreader = pluginElement.CreateReader();
 
             return ReadPluginVersion(xmlreader);
         }
 
         internal ScannerPlugInVersion GetScannerPluginVersion(string xmlpath, string model)
         {
-            XElement plugin;
+            XElement pluginList;
             using (var fileReader = XmlReader.Create(xmlpath, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null, IgnoreWhitespace = true }))
             {
-                plugin = XElement.Load(fileReader);
+                pluginList = XElement.Load(fileReader);
             }
-            var nodes = plugin.Descendants("plugin").Where(c => c.Element(models).Elements("model").Any(d => d.Value.Equals(model))).First();
+            var pluginElement = pluginList.Descendants("plugin").Where(c => c.Element(models).Elements("model").Any(d => d.Value.Equals(model))).First();
 
-            var xmlreader = nodes.CreateReader();
+            var xmlreader = pluginElement.CreateReader();
 
             return ReadPluginVersion(xmlreader);
         }
