@@ -112,7 +112,7 @@ namespace NGPluginManager
                 scanner.Plugin.Name = plugin.Metadata.Name;
                 /*Parse date in following format dd/MM/yyyy and set release date*/
                 DateTime dateTime;
-                if (DateTime.TryParseExact(plugin.Metadata.ReleaseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime))
+                if (DateTime.TryParseExact(plugin.Metadata.ReleaseDate, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime))
                 {
                     scanner.Plugin.ReleaseDate = dateTime;
                 }
@@ -163,8 +163,7 @@ namespace NGPluginManager
                 RawParameters.Clear();
                 RawParameterDictionary.Clear();
 
-                string xPathParameterList = XPathConstants.parameter_categories;
-                XmlNodeList groupList = xmlDoc.SelectNodes(xPathParameterList);
+                XmlNodeList groupList = xmlDoc.SelectNodes(XPathConstants.parameter_categories);
 
                 var pluginParameters = ReadParameters(groupList);
                 scanner.RawParameterGroups = RawParameters;
@@ -252,7 +251,6 @@ namespace NGPluginManager
             const string data_type = "child::options/attribute::data-type";
             const string caption = "child::caption";
             const string caption_text_id = "child::caption/attribute::text-id";
-            const string sequence = "attribute::sequence";
             const string value = "attribute::value";
             const string options = "child::options";
 
@@ -284,15 +282,14 @@ namespace NGPluginManager
                     ParameterGroup oGroup = new ParameterGroup();
                     oGroup.ID = childElement.SelectSingleNode(id).InnerText;
                     oGroup.Name = childElement.SelectSingleNode(name).InnerText;
-                    oGroup.UIType = childElement.SelectSingleNode("child::style/attribute::ui-type").InnerText;
+                    oGroup.UIType = childElement.SelectSingleNode(ui_type).InnerText;
 
                     oGroup.Path = absolutePath;
 
                     oGroup.TitleTextID = Int32.TryParse(childElement.SelectSingleNode(title_text_id).InnerText, out j) ? j : 0;
                     oGroup.DescriptionTextID = Int32.TryParse(childElement.SelectSingleNode(desc_text_id).InnerText, out j) ? j : 0;
                     var title_value_msg = "";
-                    var title_key = "";
-                    title_key = "K_" + oGroup.TitleTextID;
+                    var title_key = "K_" + oGroup.TitleTextID;
                     try
                     {
                         title_value_msg = Properties.PluginRes.ResourceManager.GetString(title_key);
@@ -380,8 +377,7 @@ namespace NGPluginManager
                     someParameter.DescriptionTextID = Int32.TryParse(childElement.SelectSingleNode(desc_text_id).InnerText, out i) ? i : 0;
 
                     var param_value_msg = "";
-                    var param_key = "";
-                    param_key = "K_" + someParameter.TitleTextID;
+                    var param_key = "K_" + someParameter.TitleTextID;
                     try
                     {
                         param_value_msg = Properties.PluginRes.ResourceManager.GetString(param_key);
@@ -514,9 +510,7 @@ namespace NGPluginManager
                             }
                             if (node.SelectSingleNode(dependent_group) != null)
                             {
-                                ParameterGroup grp;
-                                grp = (ParameterGroup)CreateObjectTree(node.SelectNodes(dependent_group + "/self::*[self::group or self::parameter]"), category, title, absolutePath + @"\\" + someParameter.Title)[0].Item;
-                                pVal.DependentGroup = grp;
+                                pVal.DependentGroup = (ParameterGroup)CreateObjectTree(node.SelectNodes(dependent_group + "/self::*[self::group or self::parameter]"), category, title, absolutePath + @"\\" + someParameter.Title)[0].Item;
                             }
                             someParameter.ParaValues.Add(pVal.Value, pVal);
                         }
@@ -594,10 +588,8 @@ namespace NGPluginManager
             return ReadPluginVersion(xmlreader);
         }
 
-        private ScannerPlugInVersion ReadPluginVersion(XmlReader xmlreader)
+        private ScannerPlugInVersion ReadPluginVersion(XmlReader xr)
         {
-            var xr = xmlreader;
-
             var version = new ScannerPlugInVersion();
             version.FilePaths = new Dictionary<GlobalEnumerations.ScannerPluginFileTypes, string>();
 
